@@ -520,7 +520,7 @@ public class RoadController : MonoBehaviour
 		_IsGameOver=true;
 		_InGamePanel.SetActive(false);
 
-		AdMobAndroid.createBanner(AdMobAndroidAd.smartBanner,AdMobAdPlacement.BottomCenter);
+		AdMobAndroid.createBanner(AdMobAndroidAd.smartBanner,AdMobAdPlacement.bottomCenter);
 		//Let some time pass so smoke appears and disappears subsequently
 		Time.timeScale=0.1f;
 		yield return new WaitForSeconds(0.5f);

@@ -1,0 +1,5 @@
+public enum PickupType
+{
+	Coin,
+	Landmine
+}

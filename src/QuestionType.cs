@@ -1,0 +1,7 @@
+public enum QuestionType
+{
+	UpgradeSpeed,
+	UpgradeBraking,
+	UpgradeHandling,
+	BuyVehicle
+}
