@@ -337,7 +337,7 @@ public class ChooseLevelController : MonoBehaviour
 
 			_BuyVehicleLabel.text = "" + GetVehicleCost();
 
-			// The buy button is never re-enabled here, so it stays disabled once cash was short.
+			_BuyVehicleButton.isEnabled = true;
 			if(cash < GetVehicleCost())
 				_BuyVehicleButton.isEnabled = false;
 

@@ -14,9 +14,8 @@ public class MenuController : MonoBehaviour
 		GameObject g = GameObject.FindGameObjectWithTag("Music");
 		if(!g)
 		{
-			Instantiate(_MusicPrefab);
-			// Sets the volume on the prefab, not on the copy just instantiated.
-			_MusicPrefab.audio.volume = 0.05f;
+			GameObject music = Instantiate(_MusicPrefab) as GameObject;
+			music.audio.volume = 0.05f;
 		}
 		else
 		{
