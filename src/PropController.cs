@@ -24,14 +24,13 @@ public class PropController : MonoBehaviour
 		// Make a random
 		if(Random.value > _RandomChance)
 		{
-			// The int Range excludes its max, so the last prop is never chosen.
-			int r = Random.Range(0,_Props.Count-1);
+			int r = Random.Range(0,_Props.Count);
 
 			int t = 0;
 			// Retries avoid repeating the previous prop, giving up after six tries.
 			while(r == _LastRandom)
 			{
-				r = Random.Range(0,_Props.Count-1);
+				r = Random.Range(0,_Props.Count);
 				t++;
 
 				if(t > 5)
