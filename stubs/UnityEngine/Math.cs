@@ -203,6 +203,5 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
 	}
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -258,11 +257,6 @@ namespace UnityEngine
 		{
 			get { return _GameObject.name; }
 			set { _GameObject.name = value; }
-		}
-
-		public string tag
-		{
-			get { return _GameObject.tag; }
 		}
 
 		public AudioSource audio

@@ -72,7 +72,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 		public ContactPoint[] contacts;
 	}
 
@@ -90,7 +89,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 	}
 
@@ -166,7 +164,6 @@ namespace UnityEngine
 			{
 				Collision c = new Collision();
 				c.gameObject = other.gameObject;
-				c.collider = other;
 				c.contacts = new ContactPoint[1];
 				c.contacts[0].point = (self.transform.position + other.transform.position) * 0.5f;
 				arg = c;
@@ -205,7 +202,6 @@ namespace UnityEngine
 				{
 					hit.collider = b;
 					hit.distance = near;
-					hit.point = ray.origin + ray.direction * near;
 				}
 			}
 			return hit.collider != null;
