@@ -9,10 +9,11 @@ public class RaceTests
 		get { return VehicleController.Instance.transform; }
 	}
 
-	// From the menu into a race with the first car, tapped to start and accelerating.
-	private static void Race(string gameType = "OneWayButton")
+	// From the menu, with that much saved cash, into a race with the first car, tapped to start and accelerating.
+	private static void Race(string gameType = "OneWayButton", int money = 0)
 	{
 		Play.Start();
+		PlayerPrefs.SetInt("money", money);
 		Play.Do("click PlayButton", "run 2", "click PlayButton", "click " + gameType, "run 2", "tap", "click StartAccelerate");
 	}
 
@@ -179,9 +180,7 @@ public class RaceTests
 	[Fact]
 	public void CrashingIntoTrafficEndsTheRunAndSavesBestAndMoney()
 	{
-		Play.Start();
-		PlayerPrefs.SetInt("money", 100);
-		Play.Do("click PlayButton", "run 2", "click PlayButton", "click OneWayButton", "run 2", "tap", "click StartAccelerate");
+		Race("OneWayButton", 100);
 		AIController ai = Crash();
 		RoadController road = RoadController.Instance;
 		Assert.True(VehicleController.Instance._IsCollided);

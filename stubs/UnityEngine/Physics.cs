@@ -99,13 +99,7 @@ namespace UnityEngine
 
 		internal static List<BoxCollider> Boxes()
 		{
-			List<BoxCollider> boxes = new List<BoxCollider>();
-			foreach(GameObject g in Engine._Objects)
-			{
-				if(g.activeInHierarchy)
-					boxes.AddRange(System.Array.FindAll(g.GetComponents<BoxCollider>(), b => b.enabled));
-			}
-			return boxes;
+			return new List<BoxCollider>(System.Array.FindAll(Object.FindObjectsOfType<BoxCollider>(), b => b.enabled));
 		}
 
 		// The body a collider moves with: on its own object or the nearest parent.
