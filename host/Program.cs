@@ -75,11 +75,16 @@ public static class Program
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
-	// Calls the public method of an active script, as a UI button does; a disabled button refuses.
+	// Calls the public method of an active script, as a UI button does; a hidden or disabled button refuses.
 	private static void Click(string name)
 	{
 		GameObject ui = GameObject.Find("UI Root");
-		GameObject button = ui ? Levels.Find(ui, name) : null;
+		GameObject button = ui ? Shown(ui.transform, name) : null;
+		if(button && !button.activeInHierarchy)
+		{
+			Console.WriteLine(name + " is hidden");
+			return;
+		}
 		if(button && button.GetComponent<UIButton>() && !button.GetComponent<UIButton>().isEnabled)
 		{
 			Console.WriteLine(name + " is disabled");
@@ -103,9 +108,26 @@ public static class Program
 		Console.WriteLine("nothing answers " + name);
 	}
 
+	// The shown object of that name below t, else the first hidden one.
+	private static GameObject Shown(Transform t, string name)
+	{
+		GameObject first = null;
+		foreach(Transform child in t)
+		{
+			GameObject g = child.name == name ? child.gameObject : Shown(child, name);
+			if(g && g.activeInHierarchy)
+				return g;
+			if(!first)
+				first = g;
+		}
+		return first;
+	}
+
 	private static void Show()
 	{
-		Console.WriteLine("level " + Engine.Level + " " + Engine.LevelName + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) + ", money " + PlayerPrefs.GetInt("money"));
+		GameObject music = GameObject.FindGameObjectWithTag("Music");
+		Console.WriteLine("level " + Engine.Level + " " + Engine.LevelName + ", time scale " + Time.timeScale.ToString(CultureInfo.InvariantCulture) + ", money " + PlayerPrefs.GetInt("money")
+			+ ", volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + (music ? ", music " + music.audio.volume.ToString(CultureInfo.InvariantCulture) : ""));
 		GameObject ui = GameObject.Find("UI Root");
 		if(ui)
 			Show(ui.transform, "UI Root");

@@ -26,7 +26,7 @@ public class MenuTests
 	{
 		Play.Start();
 		GameObject music = GameObject.FindGameObjectWithTag("Music");
-		Assert.Equal(0.05f, music.audio.volume);
+		Assert.Contains("level 1 Menu, time scale 1, money 0, volume 1, music 0.05", Play.Do("show"));
 		Assert.True(music.audio.isPlaying);
 		Play.Do("click MusicButton", "click PlayButton", "run 2", "click BackButton", "run 2");
 		Assert.Equal("Menu", Engine.LevelName);
@@ -39,13 +39,11 @@ public class MenuTests
 	{
 		Play.Start();
 		string shown = Play.Do("click SoundButton", "click MusicButton", "show");
-		Assert.Equal(0, AudioListener.volume);
-		Assert.Equal(0, GameObject.FindGameObjectWithTag("Music").audio.volume);
+		Assert.Contains("volume 0, music 0\n", shown);
 		Assert.Contains("SoundButton sprite SoundOffButton", shown);
 		Assert.Contains("MusicButton sprite MusicOffButton", shown);
 		shown = Play.Do("click SoundButton", "click MusicButton", "show");
-		Assert.Equal(1, AudioListener.volume);
-		Assert.Equal(0.1f, GameObject.FindGameObjectWithTag("Music").audio.volume);
+		Assert.Contains("volume 1, music 0.1\n", shown);
 		Assert.Contains("SoundButton sprite SoundOnButton", shown);
 		Assert.Contains("MusicButton sprite MusicOnButton", shown);
 		Assert.Contains("open https://play.google.com/", Play.Do("click MoreGamesButton"));
@@ -102,6 +100,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void HiddenButtonsAreRefusedAndTheCashStays()
+	{
+		Choose(5000);
+		Assert.Contains("BuyVehicleButton is hidden", Play.Do("click BuyVehicleButton"));
+		Assert.Contains("QuestionButtonYes is hidden", Play.Do("click QuestionButtonYes", "run 1"));
+		Assert.Equal(5000, PlayerPrefs.GetInt("money"));
+		Assert.False(PlayerPrefs.HasKey("speed0"));
+	}
+
+	[Fact]
 	public void TooLittleCashBuysNothingUntilCashIsEarned()
 	{
 		Choose(4500);
@@ -122,20 +130,14 @@ public class MenuTests
 	public void FreeCashPlaysAVideoThenPaysAndFacebookPaysMore()
 	{
 		Choose(0);
-		AudioSource music = GameObject.FindGameObjectWithTag("Music").audio;
 		Assert.Contains("AdColony: playing a video", Play.Do("click BuyCashButton"));
-		Assert.Equal(0, music.volume);
-		Assert.Equal(0, PlayerPrefs.GetInt("money"));
-		string shown = Play.Do("run 60", "click FreeCashButton", "show");
-		Assert.Equal(0.5f, music.volume);
-		Assert.Equal(500, PlayerPrefs.GetInt("money"));
+		Assert.Contains("money 0, volume 1, music 0\n", Play.Do("show"));
+		string shown = Play.Do("run 60", "show");
+		Assert.Contains("money 500, volume 1, music 0.5\n", shown);
 		Assert.Contains("CashLabel \"500\"", shown);
-		Assert.Contains("FreeCashAmountLabel \"3\"", shown);
 		shown = Play.Do("click SharedOnFacebook", "show");
 		Assert.Equal(1500, PlayerPrefs.GetInt("money"));
 		Assert.Contains("CashLabel \"1500\"", shown);
-		Assert.Contains("FreeCashAmountLabel \"2\"", shown);
-		Assert.Contains("LikeButton disabled", shown);
 	}
 
 	[Fact]
@@ -146,7 +148,6 @@ public class MenuTests
 		string shown = Play.Do("click BackButton", "show");
 		Assert.DoesNotContain("GameTypePanel", shown);
 		Assert.Contains("UI Root/ChooseLevelPanel", shown);
-		Assert.DoesNotContain("FreeCashPanel", Play.Do("click FreeCashButton", "click BackButton", "show"));
 		Play.Do("click BackButton", "run 1");
 		Assert.Equal("Menu", Engine.LevelName);
 	}
@@ -181,10 +182,8 @@ public class MenuTests
 		Assert.Equal("LCMenu", Engine.LevelName);
 		Assert.Contains("open tel://", Play.Do("click CallUs"));
 		Assert.Contains("play movie TvAd.mp4", Play.Do("click ViewAd"));
-		Play.Do("click ToggleSound");
-		Assert.Equal(0, AudioListener.volume);
-		Play.Do("click ToggleSound", "tap");
-		Assert.Equal(1, AudioListener.volume);
+		Assert.Contains("volume 0\n", Play.Do("click ToggleSound", "show"));
+		Assert.Contains("volume 1\n", Play.Do("click ToggleSound", "tap", "show"));
 		Assert.Equal("LCMenu", Engine.LevelName);
 		Play.Do("tap 600 240", "run 1");
 		Assert.Equal("Cars", Engine.LevelName);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -107,12 +108,8 @@ public class RaceTests
 	[Fact]
 	public void TiltAndTouchSteerBrakesSlowAndControlsAreSaved()
 	{
-		Race();
-		Play.Do("tilt 0.3", "click CallibrateButton", "run 20");
-		Assert.Equal(0, Car.position.x, 3);
-		Play.Do("tilt 0.01", "run 20", "tilt 0.3");
-		Assert.True(Car.position.x > 0.5f);
-		string shown = Play.Do("click ToggleControlsButton", "show");
+		Play.Start();
+		string shown = Play.Do("click PlayButton", "run 2", "click PlayButton", "click OneWayButton", "run 2", "click ToggleControlsButton", "tap", "click StartAccelerate", "run 40", "show");
 		Assert.Equal("CONTROLS\n\nTOUCH", RoadController.Instance._ControlsLabel.text);
 		Assert.Contains("TouchControlsPanel/StartLeft", shown);
 		Assert.False(P31Prefs.getBool("tilt"));
@@ -122,9 +119,13 @@ public class RaceTests
 		float speed = Car.rigidbody.velocity.z;
 		Play.Do("click StartBrake", "run 20");
 		Assert.True(Car.rigidbody.velocity.z < speed - 5);
-		Play.Do("click MenuButton", "run 3", "click PlayButton", "run 2", "click PlayButton", "click OneWayButton", "run 2");
+		Play.Do("click PauseButton", "click MenuButton", "run 3", "click PlayButton", "run 2", "click PlayButton", "click OneWayButton", "run 2");
 		Assert.Contains("ControlsLabel \"CONTROLS\\n\\nTOUCH\"", Play.Do("show"));
 		Assert.False(RoadController.Instance._TiltControls);
+		Play.Do("click ToggleControlsButton", "tilt 0.3", "click CallibrateButton", "tap", "click StartAccelerate", "run 20");
+		Assert.Equal(0, Car.position.x, 3);
+		Play.Do("tilt 0.01", "run 20", "tilt 0.3");
+		Assert.True(Car.position.x > 0.5f);
 	}
 
 	[Fact]
@@ -167,7 +168,10 @@ public class RaceTests
 		Until(() => Car.position.z > coin.transform.position.z + 3);
 		Assert.False(coin.gameObject.activeSelf);
 		Assert.Equal(money + 25, RoadController.Instance._MoneyCollectedValue);
-		Assert.Contains("[10", Play.Do("show"));
+		string shown = Play.Do("show");
+		Assert.Equal(0, money);
+		Assert.Single(Regex.Matches(shown, @"HUDText\(Clone\) \[10\]"));
+		Assert.Equal(4, Regex.Matches(shown, @"HUDText\(Clone\) \[\]").Count);
 		PickupController mine = Ahead(PickupType.Landmine);
 		Car.position = new Vector3(mine.transform.position.x, 0, Car.position.z);
 		Until(() => VehicleController.Instance._IsCollided);
@@ -244,7 +248,7 @@ public class RaceTests
 		Assert.False(RoadController.Instance._IsGameOver);
 		Play.Do("tap", "run 50");
 		Assert.True(Car.position.z > 10);
-		Play.Do("click MenuButton", "run 1");
+		Play.Do("click PauseButton", "click MenuButton", "run 1");
 		Assert.Equal("Boot", Engine.LevelName);
 		Play.Do("run 2");
 		Assert.Equal("Menu", Engine.LevelName);
