@@ -262,17 +262,20 @@ public static class Levels
 		return Find(root, name).AddComponent<T>();
 	}
 
-	// The first object of that name at or below g, active or not.
+	// The object of that name at or below g: a shown one, else the first hidden one.
 	public static GameObject Find(GameObject g, string name)
 	{
 		if(g.name == name)
 			return g;
+		GameObject first = null;
 		foreach(Transform child in g.transform)
 		{
 			GameObject found = Find(child.gameObject, name);
-			if(found)
+			if(found && found.activeInHierarchy)
 				return found;
+			if(!first)
+				first = found;
 		}
-		return null;
+		return first;
 	}
 }

@@ -79,7 +79,7 @@ public static class Program
 	private static void Click(string name)
 	{
 		GameObject ui = GameObject.Find("UI Root");
-		GameObject button = ui ? Shown(ui.transform, name) : null;
+		GameObject button = ui ? Levels.Find(ui, name) : null;
 		if(button && !button.activeInHierarchy)
 		{
 			Console.WriteLine(name + " is hidden");
@@ -106,21 +106,6 @@ public static class Program
 			return;
 		}
 		Console.WriteLine("nothing answers " + name);
-	}
-
-	// The shown object of that name below t, else the first hidden one.
-	private static GameObject Shown(Transform t, string name)
-	{
-		GameObject first = null;
-		foreach(Transform child in t)
-		{
-			GameObject g = child.name == name ? child.gameObject : Shown(child, name);
-			if(g && g.activeInHierarchy)
-				return g;
-			if(!first)
-				first = g;
-		}
-		return first;
 	}
 
 	private static void Show()
