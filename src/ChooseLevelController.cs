@@ -52,8 +52,7 @@ public class ChooseLevelController : MonoBehaviour
     {
       Debug.Log("Ad Availability Changed to available=" + avail + " In zone: " + zone_id);
       
-      	// Enabled on any availability change, even when avail is false.
-      	_BuyCashButton.isEnabled = true;
+      	_BuyCashButton.isEnabled = avail;
     }
 
     public void PlayAVideo()
@@ -82,7 +81,11 @@ public class ChooseLevelController : MonoBehaviour
 		if(g)
 			g.audio.volume = 0.5f;
 		
-		// Grants 500 cash whether or not ad_was_shown is true.
+		// Grants 500 cash for a shown video, once a day.
+		int today = (System.DateTime.Today - System.DateTime.MinValue).Days;
+		if(!ad_was_shown || (P31Prefs.hasKey("ad") && P31Prefs.getInt("ad") == today))
+			return;
+		P31Prefs.setInt("ad",today);
 		int money = P31Prefs.getInt("money");
       money+=500;
       P31Prefs.setInt("money",money);
@@ -144,9 +147,8 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.hasKey("ad"))
       {
         int day = P31Prefs.getInt("ad");
-        // Compares only the day of the month, so the same day number in a later month also counts
-        // as already watched.
-        if(day == System.DateTime.Now.Day)
+        // Days since year 1, so only the same date counts as already watched.
+        if(day == (System.DateTime.Today - System.DateTime.MinValue).Days)
         {
           num--;
           _WatchAdButton.isEnabled = false;

@@ -332,7 +332,7 @@ public class RoadController : MonoBehaviour
 			//Increase road index so that we get to know where has the road which comes after the last active road
 			_RoadIndex++;
 			//Get random road piece
-			GameObject h=_InActiveRoads[Random.Range(0,_InActiveRoads.Count-1)];
+			GameObject h=_InActiveRoads[Random.Range(0,_InActiveRoads.Count)];
 			_InActiveRoads.Remove(h);
 			//Put that road piece in our queue
 			_ActiveRoads.Enqueue(h);
@@ -377,7 +377,7 @@ public class RoadController : MonoBehaviour
 				// lanes empty.
 				if(Random.value<_AddAiRandom)
 					continue;
-				AIController ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count-1)];
+				AIController ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count)];
 				_InActiveAIs.Remove(ai);
 				ai.transform.position=new Vector3(_LanePositions[a],0,z*_RoadSegmentLength+_RoadSegmentLengthHalf+Random.Range(-_RoadSegmentLengthHalf,_RoadSegmentLengthHalf));
 				ai._LaneIndex=a;
@@ -402,7 +402,7 @@ public class RoadController : MonoBehaviour
 					// half-segment offset. With z 6 and length 30 it lands between 165 and 195, so
 					// it can overlap the first car's range.
 					Vector3 pos=new Vector3(_LanePositions[a],0,z*_RoadSegmentLength+Random.Range(-_RoadSegmentLengthHalf,_RoadSegmentLengthHalf));
-					ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count-1)];
+					ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count)];
 					_InActiveAIs.Remove(ai);
 					ai.transform.position=pos;
 					ai._LaneIndex=a;
@@ -430,7 +430,7 @@ public class RoadController : MonoBehaviour
 
 		if(_IsKMPH)
 		{
-			_SpeedValue=_PlayerRigidbody.velocity.z*2;
+			_SpeedValue=_PlayerRigidbody.velocity.z*3.6f;
 			_SpeedLabel.text= ((int)Mathf.RoundToInt(_SpeedValue))+" KM/H";
 		}
 		else
@@ -625,7 +625,7 @@ public class RoadController : MonoBehaviour
 		{
 			// The first _RoadCount pieces are laid at z 0, length, 2 * length and so on, without
 			// traffic. _RoadIndex ends at _RoadCount - 1, the index of the last piece.
-			GameObject g=_InActiveRoads[UnityEngine.Random.Range(0,_InActiveRoads.Count-1)];
+			GameObject g=_InActiveRoads[UnityEngine.Random.Range(0,_InActiveRoads.Count)];
 			_InActiveRoads.Remove(g);
 			_ActiveRoads.Enqueue(g);
 			g.SetActive(true);

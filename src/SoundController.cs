@@ -92,7 +92,7 @@ public class SoundController : MonoBehaviour
 		engineNoThrottleSource.pitch = 0;
 		crashHiSpeedSource = CreateAudioSource(crashHiSpeed, false, false, Vector3.zero);
 		shiftTriggerSource = CreateAudioSource(shiftTrigger, false, false, Vector3.zero);
-		shiftTriggerSource.volume = 0;
+		shiftTriggerSource.volume = shiftTriggerVolume;
     }
     
     
@@ -171,7 +171,7 @@ public class SoundController : MonoBehaviour
 		
     }
 	
-	public void PlayExplosionSound()
+	public void PlayExplosionSound(bool stopEngine)
 	{
 
 		// The explosion reuses the crash source by swapping its clip. Any later crash sound on
@@ -179,6 +179,10 @@ public class SoundController : MonoBehaviour
 		crashHiSpeedSource.clip=explosionNoise;
 		crashHiSpeedSource.volume = 1;
 		crashHiSpeedSource.Play();
+
+		// A lost life keeps the engine running.
+		if(!stopEngine)
+			return;
 
 		engineThrottleSource.Stop();
 		engineNoThrottleSource.Stop();

@@ -222,7 +222,7 @@ public class VehicleController : MonoBehaviour
 
 			if(xAcceDiff != 0)
 			{
-				_SteerInput = Input.acceleration.x;
+				_SteerInput = xAcceDiff;
 
 				Vector3 e = _MainBody.localRotation.eulerAngles;
 				float y = e.y;
@@ -535,7 +535,7 @@ public class VehicleController : MonoBehaviour
 			{
 				_Lives --;
 
-				_SoundController.PlayExplosionSound();
+				_SoundController.PlayExplosionSound(false);
 			}
 			else
 			{
@@ -561,7 +561,7 @@ public class VehicleController : MonoBehaviour
 				
 				RoadController.Instance.GameOver();
 				
-				_SoundController.PlayExplosionSound();
+				_SoundController.PlayExplosionSound(true);
 				
 				_IsCollided = true;
 			}

@@ -130,11 +130,15 @@ public class MenuTests
 	public void FreeCashPlaysAVideoThenPaysAndFacebookPaysMore()
 	{
 		Choose(0);
+		AdColony.OnVideoFinished(false);
+		Assert.Equal(0, PlayerPrefs.GetInt("money"));
 		Assert.Contains("AdColony: playing a video", Play.Do("click BuyCashButton"));
 		Assert.Contains("money 0, volume 1, music 0\n", Play.Do("show"));
 		string shown = Play.Do("run 60", "show");
 		Assert.Contains("money 500, volume 1, music 0.5\n", shown);
 		Assert.Contains("CashLabel \"500\"", shown);
+		Play.Do("click BuyCashButton", "run 60");
+		Assert.Equal(500, PlayerPrefs.GetInt("money"));
 		shown = Play.Do("click SharedOnFacebook", "show");
 		Assert.Equal(1500, PlayerPrefs.GetInt("money"));
 		Assert.Contains("CashLabel \"1500\"", shown);

@@ -45,14 +45,14 @@ public class RaceTests
 		Assert.Contains("UI Root/StartPanel", shown);
 		shown = Play.Do("tap", "run 20", "show");
 		Assert.Equal(1, Time.timeScale);
-		Assert.Contains("SpeedLabel \"30 KM/H\"", shown);
+		Assert.Contains("SpeedLabel \"54 KM/H\"", shown);
 		Assert.Contains("SlowLabel \"TOO SLOW\"", shown);
 		Assert.DoesNotContain("SlowLabel \"TOO SLOW\" hidden", shown);
 		Assert.Contains("ScoreLabel \"0\"", shown);
 		shown = Play.Do("click StartAccelerate", "run 400", "show");
 		Rigidbody body = Car.rigidbody;
 		Assert.InRange(body.velocity.z, 39.9f, 40.2f);
-		Assert.Contains("SpeedLabel \"80 KM/H\"", shown);
+		Assert.Contains("SpeedLabel \"144 KM/H\"", shown);
 		Assert.Contains("SlowLabel \"TOO SLOW\" hidden", shown);
 		Assert.Contains("DistanceLabel \"" + RoadController.Instance._DistanceValue.ToString("F2") + " KM\"", shown);
 		Assert.InRange(RoadController.Instance._DistanceValue, 0.2f, 0.4f);
@@ -80,6 +80,8 @@ public class RaceTests
 		Car.rigidbody.velocity = new Vector3(0, 0, speed);
 		Play.Do("run 1");
 		Assert.Equal(gear, VehicleController.Instance._Gear);
+		AudioSource shift = Car.GetComponentsInChildren<AudioSource>().Single(a => a.clip.name == "shiftTrigger");
+		Assert.True(shift.isPlaying && shift.volume > 0);
 	}
 
 	[Fact]
@@ -124,8 +126,8 @@ public class RaceTests
 		Assert.False(RoadController.Instance._TiltControls);
 		Play.Do("click ToggleControlsButton", "tilt 0.3", "click CallibrateButton", "tap", "click StartAccelerate", "run 20");
 		Assert.Equal(0, Car.position.x, 3);
-		Play.Do("tilt 0.01", "run 20", "tilt 0.3");
-		Assert.True(Car.position.x > 0.5f);
+		Play.Do("tilt 0.31", "run 20", "tilt 0.3");
+		Assert.InRange(Car.position.x, 0.5f, 2);
 	}
 
 	[Fact]
@@ -172,7 +174,13 @@ public class RaceTests
 		Assert.Equal(0, money);
 		Assert.Single(Regex.Matches(shown, @"HUDText\(Clone\) \[10\]"));
 		Assert.Equal(4, Regex.Matches(shown, @"HUDText\(Clone\) \[\]").Count);
+		VehicleController.Instance._Lives = 2;
 		PickupController mine = Ahead(PickupType.Landmine);
+		Car.position = new Vector3(mine.transform.position.x, 0, Car.position.z);
+		Until(() => VehicleController.Instance._Lives == 1);
+		Assert.False(VehicleController.Instance._IsCollided);
+		Assert.All(Car.GetComponentsInChildren<AudioSource>().Where(a => a.loop), a => Assert.True(a.isPlaying));
+		mine = Ahead(PickupType.Landmine);
 		Car.position = new Vector3(mine.transform.position.x, 0, Car.position.z);
 		Until(() => VehicleController.Instance._IsCollided);
 		Assert.False(mine.renderer.enabled);
