@@ -82,7 +82,7 @@ public class ChooseLevelController : MonoBehaviour
 			g.audio.volume = 0.5f;
 		
 		// Grants 500 cash for a shown video, once a day.
-		int today = (System.DateTime.Today - System.DateTime.MinValue).Days;
+		int today = Today();
 		if(!ad_was_shown || (P31Prefs.hasKey("ad") && P31Prefs.getInt("ad") == today))
 			return;
 		P31Prefs.setInt("ad",today);
@@ -139,6 +139,12 @@ public class ChooseLevelController : MonoBehaviour
 		SelectVehicle();
 	}
 	
+	// The day saved under "ad": days since year 1, so only the same date counts as already watched.
+	private static int Today()
+	{
+		return (System.DateTime.Today - System.DateTime.MinValue).Days;
+	}
+
 	private void UpdateFreeCash()
 	{
 		// Three free-cash sources: daily ad, Facebook and Twitter; each one used lowers the count.
@@ -147,8 +153,7 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.hasKey("ad"))
       {
         int day = P31Prefs.getInt("ad");
-        // Days since year 1, so only the same date counts as already watched.
-        if(day == (System.DateTime.Today - System.DateTime.MinValue).Days)
+        if(day == Today())
         {
           num--;
           _WatchAdButton.isEnabled = false;
