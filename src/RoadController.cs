@@ -377,7 +377,7 @@ public class RoadController : MonoBehaviour
 				// lanes empty.
 				if(Random.value<_AddAiRandom)
 					continue;
-				AIController ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count)];
+				AIController ai=_InActiveAIs[Random.Range(0,_InActiveAIs.Count)];
 				_InActiveAIs.Remove(ai);
 				ai.transform.position=new Vector3(_LanePositions[a],0,z*_RoadSegmentLength+_RoadSegmentLengthHalf+Random.Range(-_RoadSegmentLengthHalf,_RoadSegmentLengthHalf));
 				ai._LaneIndex=a;
@@ -402,7 +402,7 @@ public class RoadController : MonoBehaviour
 					// half-segment offset. With z 6 and length 30 it lands between 165 and 195, so
 					// it can overlap the first car's range.
 					Vector3 pos=new Vector3(_LanePositions[a],0,z*_RoadSegmentLength+Random.Range(-_RoadSegmentLengthHalf,_RoadSegmentLengthHalf));
-					ai=_InActiveAIs[UnityEngine.Random.Range(0,_InActiveAIs.Count)];
+					ai=_InActiveAIs[Random.Range(0,_InActiveAIs.Count)];
 					_InActiveAIs.Remove(ai);
 					ai.transform.position=pos;
 					ai._LaneIndex=a;
@@ -431,13 +431,13 @@ public class RoadController : MonoBehaviour
 		if(_IsKMPH)
 		{
 			_SpeedValue=_PlayerRigidbody.velocity.z*3.6f;
-			_SpeedLabel.text= ((int)Mathf.RoundToInt(_SpeedValue))+" KM/H";
+			_SpeedLabel.text=Mathf.RoundToInt(_SpeedValue)+" KM/H";
 		}
 		else
 		{
 			// Example: 20 m/s * 2.237 = 44.74, shown as "45 M/H".
 			_SpeedValue=_PlayerRigidbody.velocity.z*2.237f;
-			_SpeedLabel.text=  ((int)Mathf.RoundToInt(_SpeedValue))+" M/H";
+			_SpeedLabel.text=Mathf.RoundToInt(_SpeedValue)+" M/H";
 		}
 
 
@@ -625,7 +625,7 @@ public class RoadController : MonoBehaviour
 		{
 			// The first _RoadCount pieces are laid at z 0, length, 2 * length and so on, without
 			// traffic. _RoadIndex ends at _RoadCount - 1, the index of the last piece.
-			GameObject g=_InActiveRoads[UnityEngine.Random.Range(0,_InActiveRoads.Count)];
+			GameObject g=_InActiveRoads[Random.Range(0,_InActiveRoads.Count)];
 			_InActiveRoads.Remove(g);
 			_ActiveRoads.Enqueue(g);
 			g.SetActive(true);
