@@ -235,7 +235,7 @@ public class RoadController : MonoBehaviour
 
 		// Five HUD texts make up a ring that GetHudText hands out in turn, so up to five can show
 		// at once.
-		for(int a=0;a<5;a++)
+		for(int a=0;a<_HudTexts.Length;a++)
 		{
 			GameObject g=NGUITools.AddChild(HUDRoot.go,_HudTextPrefab);
 			g.transform.localRotation=Quaternion.Euler(30,0,0);
@@ -803,7 +803,7 @@ public class RoadController : MonoBehaviour
 	{
 		// The index wraps round 0 to 4. It starts at -1, so the first call returns slot 0.
 		_HudTextCount++;
-		if(_HudTextCount>=5)
+		if(_HudTextCount>=_HudTexts.Length)
 		{
 			_HudTextCount=0;
 		}
