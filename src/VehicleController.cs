@@ -88,9 +88,7 @@ public class VehicleController : MonoBehaviour
 		
 		// Score threshold is 1.2 times min speed over max speed: with defaults, 15 * 1.2 = 18 and
 		// 18 / 40 = 0.45.
-		float speedPercentage = _MinSpeed * 1.2f;
-		
-		_ScorePercentage = speedPercentage / _MaxSpeed;
+		_ScorePercentage = _MinSpeed * 1.2f / _MaxSpeed;
 	}
 
 	/// <summary>
@@ -225,22 +223,12 @@ public class VehicleController : MonoBehaviour
 				_SteerInput = xAcceDiff;
 
 				Vector3 e = _MainBody.localRotation.eulerAngles;
-				float y = e.y;
-				
-				y = Mathf.LerpAngle(y, _OriginalYMainBody + 10 * _SteerInput, 0.01f);
-				
-				e.y = y;
+				e.y = Mathf.LerpAngle(e.y, _OriginalYMainBody + 10 * _SteerInput, 0.01f);
 				
 				_MainBody.localRotation = Quaternion.Euler(e);
 
 				e = _Body.localRotation.eulerAngles;
-				float z = e.z;
-
-				float x = _SteerInput * 10.0f;
-				
-				z = Mathf.LerpAngle(z, Mathf.Clamp(x, -10.0f, 10.0f), 0.01f);
-				
-				e.z = z;
+				e.z = Mathf.LerpAngle(e.z, Mathf.Clamp(_SteerInput * 10.0f, -10.0f, 10.0f), 0.01f);
 				
 				_Body.localRotation = Quaternion.Euler(e);
 
@@ -250,20 +238,12 @@ public class VehicleController : MonoBehaviour
 			else
 			{
 				Vector3 e = _MainBody.localRotation.eulerAngles;
-				float y = e.y;
-				
-				y = Mathf.LerpAngle(y, _OriginalYMainBody, 0.1f);
-				
-				e.y = y;
+				e.y = Mathf.LerpAngle(e.y, _OriginalYMainBody, 0.1f);
 				
 				_MainBody.localRotation = Quaternion.Euler(e);
 				
 				e = _Body.localRotation.eulerAngles;
-				float z = e.z;
-				
-				z = Mathf.LerpAngle(z, 0, 0.1f);
-				
-				e.z = z;
+				e.z = Mathf.LerpAngle(e.z, 0, 0.1f);
 				
 				_Body.localRotation = Quaternion.Euler(e);
 			}
@@ -278,20 +258,12 @@ public class VehicleController : MonoBehaviour
 				_AccelerationInput = 0.05f;
 
 				Vector3 e = _MainBody.localRotation.eulerAngles;
-				float y = e.y;
-				
-				y = Mathf.LerpAngle(y, _OriginalYMainBody + 500 * _SteerInput, 0.01f);
-				
-				e.y = y;
+				e.y = Mathf.LerpAngle(e.y, _OriginalYMainBody + 500 * _SteerInput, 0.01f);
 				
 				_MainBody.localRotation = Quaternion.Euler(e);
 
 				e = _Body.localRotation.eulerAngles;
-				float z = e.z;
-				
-				z = Mathf.LerpAngle(z, -10, 0.01f);
-				
-				e.z = z;
+				e.z = Mathf.LerpAngle(e.z, -10, 0.01f);
 				
 				_Body.localRotation = Quaternion.Euler(e);
 			}
@@ -302,40 +274,24 @@ public class VehicleController : MonoBehaviour
 				_AccelerationInput = 0.05f;
 
 				Vector3 e = _MainBody.localRotation.eulerAngles;
-				float y = e.y;
-				
-				y = Mathf.LerpAngle(y, _OriginalYMainBody + 500 * _SteerInput, 0.01f);
-				
-				e.y = y;
+				e.y = Mathf.LerpAngle(e.y, _OriginalYMainBody + 500 * _SteerInput, 0.01f);
 				
 				_MainBody.localRotation = Quaternion.Euler(e);
 
 				e = _Body.localRotation.eulerAngles;
-				float z = e.z;
-				
-				z = Mathf.LerpAngle(z, 10, 0.01f);
-				
-				e.z = z;
+				e.z = Mathf.LerpAngle(e.z, 10, 0.01f);
 				
 				_Body.localRotation = Quaternion.Euler(e);
 			}
 			else
 			{
 				Vector3 e = _MainBody.localRotation.eulerAngles;
-				float y = e.y;
-				
-				y = Mathf.LerpAngle(y, _OriginalYMainBody, 0.1f);
-				
-				e.y = y;
+				e.y = Mathf.LerpAngle(e.y, _OriginalYMainBody, 0.1f);
 				
 				_MainBody.localRotation = Quaternion.Euler(e);
 				
 				e = _Body.localRotation.eulerAngles;
-				float z = e.z;
-				
-				z = Mathf.LerpAngle(z, 0, 0.1f);
-				
-				e.z = z;
+				e.z = Mathf.LerpAngle(e.z, 0, 0.1f);
 				
 				_Body.localRotation = Quaternion.Euler(e);
 			}
@@ -346,20 +302,16 @@ public class VehicleController : MonoBehaviour
 			_AccelerationInput = 1.0f;
 
 			Vector3 e = _Body.localRotation.eulerAngles;
-			float x = e.x;
-			
 			// The pitch sign flips when the body model has a turned yaw, so the nose dips the same
 			// way.
 			if(_OriginalYBody == 0.0f)
 			{
-				x = Mathf.LerpAngle(x, -2, 0.05f);
+				e.x = Mathf.LerpAngle(e.x, -2, 0.05f);
 			}
 			else
 			{
-				x = Mathf.LerpAngle(x, 2, 0.05f);
+				e.x = Mathf.LerpAngle(e.x, 2, 0.05f);
 			}
-			
-			e.x = x;
 			
 			_Body.localRotation = Quaternion.Euler(e);
 		}
@@ -368,29 +320,21 @@ public class VehicleController : MonoBehaviour
 			_BrakeInput = 1.0f;
 
 			Vector3 e = _Body.localRotation.eulerAngles;
-			float x = e.x;
-			
 			if(_OriginalYBody == 0.0f)
 			{
-				x = Mathf.LerpAngle(x, 2, 0.05f);
+				e.x = Mathf.LerpAngle(e.x, 2, 0.05f);
 			}
 			else
 			{
-				x = Mathf.LerpAngle(x, -2, 0.05f);
+				e.x = Mathf.LerpAngle(e.x, -2, 0.05f);
 			}
-			
-			e.x = x;
 			
 			_Body.localRotation = Quaternion.Euler(e);
 		}
 		else
 		{
 			Vector3 e = _Body.localRotation.eulerAngles;
-			float x = e.x;
-			
-			x = Mathf.LerpAngle(x, 0, 0.1f);
-			
-			e.x = x;
+			e.x = Mathf.LerpAngle(e.x, 0, 0.1f);
 			
 			_Body.localRotation = Quaternion.Euler(e);
 		}
