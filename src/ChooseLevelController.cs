@@ -500,11 +500,11 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.getInt("money") >= 500)
       {
         P31Prefs.setInt("speed" + _VehicleIndex, 1);
-        int v = P31Prefs.getInt("money");
-        v -= 500;
-        P31Prefs.setInt("money",v);
+        int money = P31Prefs.getInt("money");
+        money -= 500;
+        P31Prefs.setInt("money",money);
         P31Prefs.synchronize();
-        _CashLabel.text = "" + v;
+        _CashLabel.text = "" + money;
         SelectVehicle();
       }
       break;
@@ -513,11 +513,11 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.getInt("money") >= 500)
       {
         P31Prefs.setInt("brake" + _VehicleIndex, 1);
-        int v = P31Prefs.getInt("money");
-        v -= 500;
-        P31Prefs.setInt("money",v);
+        int money = P31Prefs.getInt("money");
+        money -= 500;
+        P31Prefs.setInt("money",money);
         P31Prefs.synchronize();
-        _CashLabel.text = "" + v;
+        _CashLabel.text = "" + money;
         SelectVehicle();
       }
       break;
@@ -526,11 +526,11 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.getInt("money") >= 500)
       {
         P31Prefs.setInt("handling" + _VehicleIndex, 1);
-        int v = P31Prefs.getInt("money");
-        v -= 500;
-        P31Prefs.setInt("money",v);
+        int money = P31Prefs.getInt("money");
+        money -= 500;
+        P31Prefs.setInt("money",money);
         P31Prefs.synchronize();
-        _CashLabel.text = "" + v;
+        _CashLabel.text = "" + money;
         SelectVehicle();
       }
       break;
@@ -540,11 +540,11 @@ public class ChooseLevelController : MonoBehaviour
       if(P31Prefs.getInt("money") >= cost)
       {
         P31Prefs.setInt("vehicle" + _VehicleIndex, 1);
-        int v = P31Prefs.getInt("money");
-        v-= cost;
-        P31Prefs.setInt("money",v);
+        int money = P31Prefs.getInt("money");
+        money-= cost;
+        P31Prefs.setInt("money",money);
         P31Prefs.synchronize();
-        _CashLabel.text = "" + v;
+        _CashLabel.text = "" + money;
         SelectVehicle();
       }
       break;

@@ -447,9 +447,9 @@ public class RoadController : MonoBehaviour
 		_DistanceLabel.text=_DistanceValue.ToString("F2")+" KM";
 		_PlayerPreviousPosition=_PlayerVehicle.position;
 
-		float v=VehicleController.Instance.GetScore();
+		float score=VehicleController.Instance.GetScore();
 
-		if(_TwoWay && v>0)
+		if(_TwoWay && score>0)
 		{
 			//You recieve bonus here for being on the left side of road which is opposite side road
 			if(_PlayerVehicle.position.x<-1)
@@ -458,9 +458,9 @@ public class RoadController : MonoBehaviour
 				// The bonus adds 5 points per second on top of the normal score. It applies only
 				// while the score is rising and the car is left of x = -1, and it drops to 0 as
 				// soon as the car leaves that side.
-				float s=5*Time.deltaTime;
-				_BonusValue+=s;
-				_ScoreValue+=s;
+				float bonus=5*Time.deltaTime;
+				_BonusValue+=bonus;
+				_ScoreValue+=bonus;
 				_BonusLabel.text = Mathf.Round(_BonusValue)+"";
 			}
 			else
@@ -476,7 +476,7 @@ public class RoadController : MonoBehaviour
 		}
 
 		// The slow warning shows whenever the vehicle reports no score this frame.
-		if(v>0)
+		if(score>0)
 		{
 			_SlowLabel.enabled=false;
 		}
@@ -487,7 +487,7 @@ public class RoadController : MonoBehaviour
 
 		// The score builds up frame by frame from the vehicle's per-frame value, plus any bonus
 		// added above.
-		_ScoreValue+=v;
+		_ScoreValue+=score;
 		_ScoreLabel.text = ""+Mathf.Round(_ScoreValue);
 
 	}

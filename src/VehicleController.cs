@@ -122,13 +122,13 @@ public class VehicleController : MonoBehaviour
 			return;
 		}
 
-		int c = 0;
+		int wheelIndex = 0;
 
 		foreach(Transform wheel in _Wheels)
 		{
 			// The first wheel always uses _WheelForward; later wheels use _PropForward when it is
 			// set.
-			if(c > 0 && _PropForward != Vector3.zero)
+			if(wheelIndex > 0 && _PropForward != Vector3.zero)
 			{
 				wheel.Rotate(_PropForward * Mathf.Abs(_Rigidbody.velocity.z) * Time.deltaTime * 100.0f);
 			}
@@ -137,7 +137,7 @@ public class VehicleController : MonoBehaviour
 				wheel.Rotate(_WheelForward * Mathf.Abs(_Rigidbody.velocity.z) * Time.deltaTime * 100.0f);
 			}
 
-			c ++;
+			wheelIndex ++;
 		}
 
 		// Gear bands on _SpeedPercentage: below 0.3 is gear 1, then a new gear every 0.15, and 0.9
